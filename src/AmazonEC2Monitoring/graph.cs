@@ -66,6 +66,7 @@ namespace GUI
                 instanceListView.Items[0].Selected = true;
             toDateTimePicker.Value = DateTime.Now;
             fromDateTimePicker.Value = toDateTimePicker.Value.AddHours(-1);
+            chartControl.GraphPane.Title.Text = "Select an instance, then Show or Start";
             chartControl.GraphPane.XAxis.Type = AxisType.Date;
             chartControl.GraphPane.XAxis.Title.Text = "Time";
             chartControl.GraphPane.YAxis.Title.Text = "Value";
