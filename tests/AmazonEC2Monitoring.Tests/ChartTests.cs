@@ -51,6 +51,11 @@ namespace AmazonEC2Monitoring.Tests
             AssertSeeded(chart, "networkInButton", 1000, 3);
             AssertSeeded(chart, "diskWriteButton", 700, 0);
 
+            // Without detailed monitoring the last hour comes in five-minute periods.
+            Select(chart, "t2.small");
+            StandIn.Find<Button>(chart, "showButton").PerformClick();
+            Assert.EndsWith(", period 300 s", Pane(chart).Title.Text);
+
             // The stopped instance has no metrics: an empty chart that says so.
             Select(chart, "t3.micro");
             StandIn.Find<Button>(chart, "cpuButton").PerformClick();
