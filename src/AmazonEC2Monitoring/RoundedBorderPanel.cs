@@ -351,6 +351,18 @@ namespace AmazonEC2Monitoring
             // The control is clipped to this outline. Pixels outside a rounded corner are neither
             // painted nor hit-tested.
             this.Region = new Region(region);
+            region.Dispose();
+
+            // The brush spans the whole client rectangle, so the color runs from edge to edge
+            // whatever the corner settings are.
+            if (gradientModeEnabled)
+            {
+                rect = new Rectangle(0, 0, this.Width, this.Height);
+                gradient = new LinearGradientBrush(new Rectangle(0, 0, this.Width, this.Height), topColor, bottomColor, gradientMode);
+
+                sfg.FillRectangle (gradient, rect);
+                gradient.Dispose();
+            }
 
             // The border repeats the same segments and flags as the region, so strokes follow the
             // clipped outline. The top and left strokes use the 2-pixel pen. The bottom, right and
@@ -390,16 +402,8 @@ namespace AmazonEC2Monitoring
                     sfg.DrawLine(borderPenTop, new Point(x8, y8), new Point(x12, y12));
                 }
             }
-
-            // The brush spans the whole client rectangle, so the color runs from edge to edge
-            // whatever the corner settings are.
-            if (gradientModeEnabled)
-            {
-                rect = new Rectangle(0, 0, this.Width, this.Height);
-                gradient = new LinearGradientBrush(new Rectangle(0, 0, this.Width, this.Height), topColor, bottomColor, gradientMode);
-
-                sfg.FillRectangle (gradient, rect);
-            }
+            borderPenBottom.Dispose();
+            borderPenTop.Dispose();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Amazon.EC2;
@@ -21,6 +22,13 @@ namespace AmazonEC2Monitoring.Tests
                 Assert.True(panel.Visible);
                 Assert.NotNull(panel.Region);
                 Assert.False(login.Controls.OfType<RoundedBorderTableLayoutPanel>().Single().Visible);
+                // A gradient is filled under the border, not over it.
+                panel.GradientModeEnabled = true;
+                using (Bitmap shot = new Bitmap(panel.Width, panel.Height))
+                {
+                    panel.DrawToBitmap(shot, new Rectangle(Point.Empty, panel.Size));
+                    Assert.Equal(Color.Black.ToArgb(), shot.GetPixel(0, panel.Height / 2).ToArgb());
+                }
             }
         }
 
