@@ -133,7 +133,7 @@ namespace AmazonEC2Monitoring
             // 
             this.button1.Anchor = System.Windows.Forms.AnchorStyles.None;
             this.button1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button1.Image = cloudproviderimage.Properties.Resources.Ok_Rover;
+            this.button1.Image = cloudproviderimage.Properties.Resources.Ok;
             this.button1.Location = new System.Drawing.Point(162, 5);
             this.button1.Name = "button1";
             this.button1.Size = new System.Drawing.Size(73, 23);
@@ -186,7 +186,7 @@ namespace AmazonEC2Monitoring
             Graphics g = e.Graphics;
             // Width-1 keeps the right edge inside the client area. Height-2 lifts the bottom line
             // by a pixel. For the 399x32 header this draws 0,0 to 398,30.
-            g.DrawRectangle(new Pen(Color.White, 1), headerTableLayout.ClientRectangle.X, headerTableLayout.ClientRectangle.Y, headerTableLayout.ClientRectangle.Width-1, headerTableLayout.ClientRectangle.Height - 2);
+            g.DrawRectangle(Pens.White, headerTableLayout.ClientRectangle.X, headerTableLayout.ClientRectangle.Y, headerTableLayout.ClientRectangle.Width-1, headerTableLayout.ClientRectangle.Height - 2);
         }
 
         protected override void Dispose(bool disposing)
@@ -204,10 +204,11 @@ namespace AmazonEC2Monitoring
         public static void show(string txtMessage)
         {
             // Each call builds a new box and replaces the one held in the static field. ShowDialog
-            // blocks the caller until the box is closed.
+            // blocks the caller until the box is closed; the closed box is then disposed.
             messagebox = new MyMessageBox();
             messagebox.messageLabel.Text = txtMessage;
             messagebox.ShowDialog();
+            messagebox.Dispose();
         }
 
         //
@@ -227,7 +228,7 @@ namespace AmazonEC2Monitoring
             Graphics g = e.Graphics;
             // For the 401x144 panel this outlines 0,0 to 400,143, the last visible pixel on each
             // side.
-            g.DrawRectangle(new Pen(Color.Blue, 1), windowTableLayoutPanel.ClientRectangle.X, windowTableLayoutPanel.ClientRectangle.Y, windowTableLayoutPanel.ClientRectangle.Width - 1, windowTableLayoutPanel.ClientRectangle.Height - 1);
+            g.DrawRectangle(Pens.Blue, windowTableLayoutPanel.ClientRectangle.X, windowTableLayoutPanel.ClientRectangle.Y, windowTableLayoutPanel.ClientRectangle.Width - 1, windowTableLayoutPanel.ClientRectangle.Height - 1);
         }
 
         private void button1_MouseHover(object sender, EventArgs e)

@@ -187,7 +187,7 @@ namespace AmazonEC2Monitoring
         {
             base.OnPaint(e);
             Graphics g = e.Graphics;
-            var p = new Pen(Color.Black);
+            var p = Pens.Black;
             int h = this.Height, w = this.Width;
             int leftStartX = 0, leftStartY = 0, leftEndX = 0, leftEndY = this.Height;
             int bottomStartX = 0, bottomStartY = this.Height, bottomEndX = this.Width, bottomEndY = this.Height;
@@ -257,6 +257,7 @@ namespace AmazonEC2Monitoring
             // The Region clips the panel and its children to this outline; it is rebuilt from the
             // current size on every paint.
             this.Region = new Region(tt);
+            tt.Dispose();
 
             // Filled after base.OnPaint, so the gradient covers the plain background; the Region
             // trims the rectangle to the rounded outline.
@@ -266,6 +267,7 @@ namespace AmazonEC2Monitoring
                 var bb = new Rectangle(0, 0, this.Width, this.Height);
                 var gb = new LinearGradientBrush(new Rectangle(0, 0, this.Width, this.Height), this.topColor, this.bottomColor, this.gradientMode);
                 g.FillRectangle(gb, bb);
+                gb.Dispose();
             }
         }
     }
