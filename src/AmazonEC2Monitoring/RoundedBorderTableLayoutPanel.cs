@@ -187,36 +187,31 @@ namespace AmazonEC2Monitoring
         {
             base.OnPaint(e);
             Graphics g = e.Graphics;
-            var p = Pens.Black;
             int h = this.Height, w = this.Width;
             int leftStartX = 0, leftStartY = 0, leftEndX = 0, leftEndY = this.Height;
             int bottomStartX = 0, bottomStartY = this.Height, bottomEndX = this.Width, bottomEndY = this.Height;
             int rightStartX = this.Width, rightStartY = this.Height, rightEndX = this.Width, rightEndY = 0;
             int topStartX = this.Width, topStartY = 0, topEndX = 0, topEndY = 0;
 
-            GraphicsPath tt = new GraphicsPath();
+            GraphicsPath path = new GraphicsPath();
             // A corner left square keeps its two edge end points at the panel corner, so the edges
             // meet there.
-            bool state = !topLeftRound;
-            if (!state)
+            if (topLeftRound)
             {
                 leftStartY = topLeftCircleRadius;
                 topEndX = topLeftCircleRadius;
             }
-            state = !bottomLeftRound;
-            if (!state)
+            if (bottomLeftRound)
             {
                 leftEndY = h - bottomLeftCircleRadius;
                 bottomStartX = bottomLeftCircleRadius;
             }
-            state = !bottomRightRound;
-            if (!state)
+            if (bottomRightRound)
             {
                 bottomEndX = this.Width - bottomRightCircleRadius;
                 rightStartY = this.Height - bottomRightCircleRadius;
             }
-            state = !topRightRound;
-            if (!state)
+            if (topRightRound)
             {
                 rightEndY = topRightCircleRadius;
                 topStartX = this.Width - topRightCircleRadius;
@@ -225,49 +220,43 @@ namespace AmazonEC2Monitoring
             // Segments are appended counterclockwise: top-left arc, left edge, bottom-left arc,
             // bottom edge, bottom-right arc, right edge, top-right arc, top edge. Each must sit
             // between its neighbours or the outline crosses itself.
-            state = !topLeftRound;
-            if (!state)
+            if (topLeftRound)
             {
                 // The arc box is radius pixels square, so radius 10 gives a curve of radius 5
                 // ending at (5, 0) and (0, 5). The path joins it to the left edge, which starts at
                 // y = 10, with a straight segment.
-                tt.AddArc(new Rectangle(0, 0, topLeftCircleRadius, topLeftCircleRadius), -90, -90);
+                path.AddArc(new Rectangle(0, 0, topLeftCircleRadius, topLeftCircleRadius), -90, -90);
             }
-            tt.AddLine(new Point(leftStartX, leftStartY), new Point(leftEndX, leftEndY));
-            state = !bottomLeftRound;
-            if (!state)
+            path.AddLine(new Point(leftStartX, leftStartY), new Point(leftEndX, leftEndY));
+            if (bottomLeftRound)
             {
-                tt.AddArc(new Rectangle(0, h - bottomLeftCircleRadius, bottomLeftCircleRadius, bottomLeftCircleRadius), 180, -90);
+                path.AddArc(new Rectangle(0, h - bottomLeftCircleRadius, bottomLeftCircleRadius, bottomLeftCircleRadius), 180, -90);
             }
-            tt.AddLine(new Point(bottomStartX, bottomStartY), new Point(bottomEndX, bottomEndY));
-            state = !bottomRightRound;
-
-            if (!state)
+            path.AddLine(new Point(bottomStartX, bottomStartY), new Point(bottomEndX, bottomEndY));
+            if (bottomRightRound)
             {
-                tt.AddArc(new Rectangle(w - bottomRightCircleRadius, h - bottomRightCircleRadius, bottomRightCircleRadius, bottomRightCircleRadius), -270, -90);
+                path.AddArc(new Rectangle(w - bottomRightCircleRadius, h - bottomRightCircleRadius, bottomRightCircleRadius, bottomRightCircleRadius), -270, -90);
             }
-            tt.AddLine(new Point(rightStartX, rightStartY), new Point(rightEndX, rightEndY));
-            state = !topRightRound;
-            if (!state)
+            path.AddLine(new Point(rightStartX, rightStartY), new Point(rightEndX, rightEndY));
+            if (topRightRound)
             {
-                tt.AddArc(w - topRightCircleRadius, 0, topRightCircleRadius, topRightCircleRadius, 0, -90);
+                path.AddArc(w - topRightCircleRadius, 0, topRightCircleRadius, topRightCircleRadius, 0, -90);
             }
-            tt.AddLine(new Point(topStartX, topStartY), new Point(topEndX, topEndY));
-            tt.CloseFigure();
+            path.AddLine(new Point(topStartX, topStartY), new Point(topEndX, topEndY));
+            path.CloseFigure();
             // The Region clips the panel and its children to this outline; it is rebuilt from the
             // current size on every paint.
-            this.Region = new Region(tt);
-            tt.Dispose();
+            this.Region = new Region(path);
+            path.Dispose();
 
             // Filled after base.OnPaint, so the gradient covers the plain background; the Region
             // trims the rectangle to the rounded outline.
-            state = gradientModeEnabled;
-            if (state)
+            if (gradientModeEnabled)
             {
-                var bb = new Rectangle(0, 0, this.Width, this.Height);
-                var gb = new LinearGradientBrush(new Rectangle(0, 0, this.Width, this.Height), this.topColor, this.bottomColor, this.gradientMode);
-                g.FillRectangle(gb, bb);
-                gb.Dispose();
+                var rect = new Rectangle(0, 0, this.Width, this.Height);
+                var gradient = new LinearGradientBrush(new Rectangle(0, 0, this.Width, this.Height), this.topColor, this.bottomColor, this.gradientMode);
+                g.FillRectangle(gradient, rect);
+                gradient.Dispose();
             }
         }
     }
