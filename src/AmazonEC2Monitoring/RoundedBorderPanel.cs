@@ -254,7 +254,7 @@ namespace AmazonEC2Monitoring
         {
             base.OnPaint(e);
             
-            Graphics sfg = e.Graphics;
+            Graphics g = e.Graphics;
             Pen borderPenBottom = new Pen(Color.Black, 3);
             Pen borderPenTop = new Pen(Color.Black, 2);
             
@@ -265,45 +265,45 @@ namespace AmazonEC2Monitoring
             // Each endpoint starts at the bare corner. A rounded corner then moves it inward by
             // that corner's radius, so every straight edge starts and ends where the arc beside it
             // ends.
-            int x1 = 0, y1 = 0;
-            int x2 = 0, y2 = height;
-            int x3 = 0;
-            int y4 = height;
-            int x5 = width, y5 = height;
-            int x6 = width, y6 = height;
-            int x7 = width, y7 = 0;
-            int x8 = width, y8 = 0;
-            int x12 = 0, y12 = 0;
+            int leftStartX = 0, leftStartY = 0;
+            int leftEndX = 0, leftEndY = height;
+            int bottomStartX = 0;
+            int bottomStartY = height;
+            int bottomEndX = width, bottomEndY = height;
+            int rightStartX = width, rightStartY = height;
+            int rightEndX = width, rightEndY = 0;
+            int topStartX = width, topStartY = 0;
+            int topEndX = 0, topEndY = 0;
             // The outline is traced counter-clockwise from the top-left corner: left edge,
             // bottom-left, bottom edge, bottom-right, right edge, top-right, then the top edge
             // back to the start. Arcs and lines must stay in this order so each segment follows on
             // from the last one in a single figure.
-            GraphicsPath region = new GraphicsPath();
+            GraphicsPath path = new GraphicsPath();
             Rectangle rect;
             LinearGradientBrush gradient;
 
             if (topLeftRound)
             {
-                y1 = topLeftCircleRadius;
-                x12 = topLeftCircleRadius;
+                leftStartY = topLeftCircleRadius;
+                topEndX = topLeftCircleRadius;
             }
 
             if (bottomLeftRound)
             {
-                y2 = height - bottomLeftCircleRadius;
-                x3 = bottomLeftCircleRadius;
+                leftEndY = height - bottomLeftCircleRadius;
+                bottomStartX = bottomLeftCircleRadius;
             }
 
             if (bottomRightRound)
             {
-                x5 = width - bottomRightCircleRadius;
-                y6 = height - bottomRightCircleRadius;
+                bottomEndX = width - bottomRightCircleRadius;
+                rightStartY = height - bottomRightCircleRadius;
             }
 
             if (topRightRound)
             {
-                y7 = topRightCircleRadius;
-                x8 = width - topRightCircleRadius;
+                rightEndY = topRightCircleRadius;
+                topStartX = width - topRightCircleRadius;
             }
 
             // Each arc sits in a box of twice its radius, set into its corner. A radius of 10
@@ -311,47 +311,47 @@ namespace AmazonEC2Monitoring
             // from 270 to 180 degrees.
             if (topLeftRound)
             {
-                region.AddArc(new Rectangle(0, 0, topLeftCircleRadius * 2, topLeftCircleRadius * 2), 270, -90);
+                path.AddArc(new Rectangle(0, 0, topLeftCircleRadius * 2, topLeftCircleRadius * 2), 270, -90);
             }
             if (leftline)
             {
-                region.AddLine(new Point(x1, y1), new Point(x2, y2));
+                path.AddLine(new Point(leftStartX, leftStartY), new Point(leftEndX, leftEndY));
             }
             if (bottomLeftRound)
             {
-                region.AddArc(new Rectangle(0, height - bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2), 180, -90);
+                path.AddArc(new Rectangle(0, height - bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2), 180, -90);
             }
             if (bottomline)
             {
                 // The extra pixel moves the bottom edge to y = Height, so the region includes the
                 // last pixel row. With Height 50 the line is at 50, not 49. The right edge gets
                 // the same treatment below.
-                region.AddLine(new Point(x3, y4 + 1), new Point(x5, y5 + 1));
+                path.AddLine(new Point(bottomStartX, bottomStartY + 1), new Point(bottomEndX, bottomEndY + 1));
             }
             if(bottomRightRound)
             {
-                region.AddArc(new Rectangle(width - bottomRightCircleRadius * 2, height - bottomRightCircleRadius * 2, bottomRightCircleRadius * 2, bottomRightCircleRadius * 2), 90, -90);
+                path.AddArc(new Rectangle(width - bottomRightCircleRadius * 2, height - bottomRightCircleRadius * 2, bottomRightCircleRadius * 2, bottomRightCircleRadius * 2), 90, -90);
             }
             if (rightline)
             {
-                region.AddLine(new Point(x6 + 1, y6), new Point(x7 + 1, y7));
+                path.AddLine(new Point(rightStartX + 1, rightStartY), new Point(rightEndX + 1, rightEndY));
             }
             if (topRightRound)
             {
-                region.AddArc(width - topRightCircleRadius * 2, 0, topRightCircleRadius * 2, topRightCircleRadius * 2, 0, -90);
+                path.AddArc(width - topRightCircleRadius * 2, 0, topRightCircleRadius * 2, topRightCircleRadius * 2, 0, -90);
             }
             if (topline)
             {
-                region.AddLine(new Point(x8, y8), new Point(x12, y12));
+                path.AddLine(new Point(topStartX, topStartY), new Point(topEndX, topEndY));
             }
             // When an edge flag is off, its segment is skipped and closing the figure joins the
             // loose ends with a straight line. A hidden edge therefore still bounds the region.
-            region.CloseFigure();
+            path.CloseFigure();
 
             // The control is clipped to this outline. Pixels outside a rounded corner are neither
             // painted nor hit-tested.
-            this.Region = new Region(region);
-            region.Dispose();
+            this.Region = new Region(path);
+            path.Dispose();
 
             // The brush spans the whole client rectangle, so the color runs from edge to edge
             // whatever the corner settings are.
@@ -360,7 +360,7 @@ namespace AmazonEC2Monitoring
                 rect = new Rectangle(0, 0, this.Width, this.Height);
                 gradient = new LinearGradientBrush(new Rectangle(0, 0, this.Width, this.Height), topColor, bottomColor, gradientMode);
 
-                sfg.FillRectangle (gradient, rect);
+                g.FillRectangle (gradient, rect);
                 gradient.Dispose();
             }
 
@@ -371,35 +371,35 @@ namespace AmazonEC2Monitoring
             {
                 if (topLeftRound)
                 {
-                    sfg.DrawArc(borderPenTop, new Rectangle(0, 0, topLeftCircleRadius * 2, topLeftCircleRadius * 2), 270, -90);
+                    g.DrawArc(borderPenTop, new Rectangle(0, 0, topLeftCircleRadius * 2, topLeftCircleRadius * 2), 270, -90);
                 }
                 if (leftline)
                 {
-                    sfg.DrawLine(borderPenTop, new Point(x1, y1), new Point(x2, y2));
+                    g.DrawLine(borderPenTop, new Point(leftStartX, leftStartY), new Point(leftEndX, leftEndY));
                 }
                 if (bottomLeftRound)
                 {
-                    sfg.DrawArc(borderPenBottom, new Rectangle(0, height - bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2), 180, -90);
+                    g.DrawArc(borderPenBottom, new Rectangle(0, height - bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2, bottomLeftCircleRadius * 2), 180, -90);
                 }
                 if (bottomline)
                 {
-                    sfg.DrawLine(borderPenBottom, new Point(x3, y4 + 1), new Point(x5, y5 + 1));
+                    g.DrawLine(borderPenBottom, new Point(bottomStartX, bottomStartY + 1), new Point(bottomEndX, bottomEndY + 1));
                 }
                 if (bottomRightRound)
                 {
-                    sfg.DrawArc(borderPenBottom, new Rectangle(width - bottomRightCircleRadius * 2, height - bottomRightCircleRadius * 2, bottomRightCircleRadius * 2, bottomRightCircleRadius * 2), 90, -90);
+                    g.DrawArc(borderPenBottom, new Rectangle(width - bottomRightCircleRadius * 2, height - bottomRightCircleRadius * 2, bottomRightCircleRadius * 2, bottomRightCircleRadius * 2), 90, -90);
                 }
                 if (rightline)
                 {
-                    sfg.DrawLine(borderPenBottom, new Point(x6 + 1, y6), new Point(x7 + 1, y7));
+                    g.DrawLine(borderPenBottom, new Point(rightStartX + 1, rightStartY), new Point(rightEndX + 1, rightEndY));
                 }
                 if (topRightRound)
                 {
-                    sfg.DrawArc(borderPenBottom, width - topRightCircleRadius * 2, 0, topRightCircleRadius * 2, topRightCircleRadius * 2, 0, -90);
+                    g.DrawArc(borderPenBottom, width - topRightCircleRadius * 2, 0, topRightCircleRadius * 2, topRightCircleRadius * 2, 0, -90);
                 }
                 if (topline)
                 {
-                    sfg.DrawLine(borderPenTop, new Point(x8, y8), new Point(x12, y12));
+                    g.DrawLine(borderPenTop, new Point(topStartX, topStartY), new Point(topEndX, topEndY));
                 }
             }
             borderPenBottom.Dispose();
