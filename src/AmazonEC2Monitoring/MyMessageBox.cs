@@ -15,9 +15,9 @@ namespace AmazonEC2Monitoring
         private System.Windows.Forms.TableLayoutPanel headerTableLayout;
         private System.Windows.Forms.TableLayoutPanel buttonTableLayoutPanel;
         private System.Windows.Forms.PictureBox closePictureBox;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button okButton;
         private System.Windows.Forms.Label messageLabel;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label titleLabel;
 
         private System.ComponentModel.IContainer components = null;
         public MyMessageBox()
@@ -35,9 +35,9 @@ namespace AmazonEC2Monitoring
             this.windowTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.headerTableLayout = new System.Windows.Forms.TableLayoutPanel();
             this.closePictureBox = new System.Windows.Forms.PictureBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.titleLabel = new System.Windows.Forms.Label();
             this.buttonTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
-            this.button1 = new System.Windows.Forms.Button();
+            this.okButton = new System.Windows.Forms.Button();
             this.messageLabel = new System.Windows.Forms.Label();
             this.windowTableLayoutPanel.SuspendLayout();
             this.headerTableLayout.SuspendLayout();
@@ -73,7 +73,7 @@ namespace AmazonEC2Monitoring
             this.headerTableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 90F));
             this.headerTableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 10F));
             this.headerTableLayout.Controls.Add(this.closePictureBox, 1, 0);
-            this.headerTableLayout.Controls.Add(this.label1, 0, 0);
+            this.headerTableLayout.Controls.Add(this.titleLabel, 0, 0);
             this.headerTableLayout.Dock = System.Windows.Forms.DockStyle.Fill;
             this.headerTableLayout.Location = new System.Drawing.Point(1, 1);
             this.headerTableLayout.Margin = new System.Windows.Forms.Padding(1);
@@ -101,25 +101,25 @@ namespace AmazonEC2Monitoring
             this.closePictureBox.MouseHover += new System.EventHandler(this.closePictureBox_MouseHover);
             this.closePictureBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.closePictureBox_MouseUp);
             // 
-            // label1
+            // titleLabel
             // 
-            this.label1.Anchor = System.Windows.Forms.AnchorStyles.Left;
-            this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font(System.Drawing.SystemFonts.DefaultFont.FontFamily, 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.ForeColor = System.Drawing.Color.White;
-            this.label1.Location = new System.Drawing.Point(3, 6);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(67, 20);
-            this.label1.TabIndex = 1;
-            this.label1.Text = "Message";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.titleLabel.Anchor = System.Windows.Forms.AnchorStyles.Left;
+            this.titleLabel.AutoSize = true;
+            this.titleLabel.Font = new System.Drawing.Font(System.Drawing.SystemFonts.DefaultFont.FontFamily, 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.titleLabel.ForeColor = System.Drawing.Color.White;
+            this.titleLabel.Location = new System.Drawing.Point(3, 6);
+            this.titleLabel.Name = "titleLabel";
+            this.titleLabel.Size = new System.Drawing.Size(67, 20);
+            this.titleLabel.TabIndex = 1;
+            this.titleLabel.Text = "Message";
+            this.titleLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // buttonTableLayoutPanel
             // 
             this.buttonTableLayoutPanel.Anchor = System.Windows.Forms.AnchorStyles.Left;
             this.buttonTableLayoutPanel.ColumnCount = 1;
             this.buttonTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 34.00504F));
-            this.buttonTableLayoutPanel.Controls.Add(this.button1, 0, 0);
+            this.buttonTableLayoutPanel.Controls.Add(this.okButton, 0, 0);
             this.buttonTableLayoutPanel.Location = new System.Drawing.Point(1, 107);
             this.buttonTableLayoutPanel.Margin = new System.Windows.Forms.Padding(1);
             this.buttonTableLayoutPanel.Name = "buttonTableLayoutPanel";
@@ -129,20 +129,20 @@ namespace AmazonEC2Monitoring
             this.buttonTableLayoutPanel.Size = new System.Drawing.Size(397, 33);
             this.buttonTableLayoutPanel.TabIndex = 1;
             // 
-            // button1
+            // okButton
             // 
-            this.button1.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.button1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button1.Image = cloudproviderimage.Properties.Resources.Ok;
-            this.button1.Location = new System.Drawing.Point(162, 5);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(73, 23);
-            this.button1.TabIndex = 0;
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.MouseLeave += new System.EventHandler(this.button1_MouseLeave);
-            this.button1.Click += new System.EventHandler(this.button1_Click);
-            this.button1.MouseHover += new System.EventHandler(this.button1_MouseHover);
-            this.button1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.button1_MouseUp);
+            this.okButton.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.okButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.okButton.Image = cloudproviderimage.Properties.Resources.Ok;
+            this.okButton.Location = new System.Drawing.Point(162, 5);
+            this.okButton.Name = "okButton";
+            this.okButton.Size = new System.Drawing.Size(73, 23);
+            this.okButton.TabIndex = 0;
+            this.okButton.UseVisualStyleBackColor = true;
+            this.okButton.MouseLeave += new System.EventHandler(this.okButton_MouseLeave);
+            this.okButton.Click += new System.EventHandler(this.okButton_Click);
+            this.okButton.MouseHover += new System.EventHandler(this.okButton_MouseHover);
+            this.okButton.MouseUp += new System.Windows.Forms.MouseEventHandler(this.okButton_MouseUp);
             // 
             // messageLabel
             // 
@@ -218,7 +218,7 @@ namespace AmazonEC2Monitoring
             Close();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void okButton_Click(object sender, EventArgs e)
         {
             Close();
         }
@@ -231,22 +231,22 @@ namespace AmazonEC2Monitoring
             g.DrawRectangle(Pens.Blue, windowTableLayoutPanel.ClientRectangle.X, windowTableLayoutPanel.ClientRectangle.Y, windowTableLayoutPanel.ClientRectangle.Width - 1, windowTableLayoutPanel.ClientRectangle.Height - 1);
         }
 
-        private void button1_MouseHover(object sender, EventArgs e)
+        private void okButton_MouseHover(object sender, EventArgs e)
         {
-            button1.Image = cloudproviderimage.Properties.Resources.Ok_Rover;
+            okButton.Image = cloudproviderimage.Properties.Resources.Ok_Rover;
         }
 
-        private void button1_MouseLeave(object sender, EventArgs e)
+        private void okButton_MouseLeave(object sender, EventArgs e)
         {
-            button1.Image = cloudproviderimage.Properties.Resources.Ok;
+            okButton.Image = cloudproviderimage.Properties.Resources.Ok;
         }
 
 
-        private void button1_MouseUp(object sender, MouseEventArgs e)
+        private void okButton_MouseUp(object sender, MouseEventArgs e)
         {
             // The pointer is still over the button after release, so the hover image returns
             // rather than the plain one.
-            button1.Image = cloudproviderimage.Properties.Resources.Ok_Rover;
+            okButton.Image = cloudproviderimage.Properties.Resources.Ok_Rover;
         }
 
         private void closePictureBox_MouseHover(object sender, EventArgs e)

@@ -68,7 +68,7 @@ namespace AmazonEC2Monitoring.Tests
                 if (box == null)
                     return;
                 shown.Add(Find<Label>(box, "messageLabel").Text);
-                Click(shown.Count % 2 == 1 ? (Control)Find<Button>(box, "button1") : Find<PictureBox>(box, "closePictureBox"));
+                Click(shown.Count % 2 == 1 ? (Control)Find<Button>(box, "okButton") : Find<PictureBox>(box, "closePictureBox"));
             };
             closer.Start();
             action();
