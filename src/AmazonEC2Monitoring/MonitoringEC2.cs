@@ -95,8 +95,7 @@ namespace AmazonEC2Monitoring
             starttime = DateTime.Now.AddHours(-1);
             endtime = DateTime.Now;
             DateTime currtime = DateTime.Now;
-            int ymin = currtime.Minute;
-            int nMin = ymin % 10;
+            int nMin = currtime.Minute % 10;
             ///start date
 
             graph.startDate = starttime;
@@ -154,9 +153,6 @@ namespace AmazonEC2Monitoring
         {
             try
             {
-                DateTime currentTime = DateTime.Now;
-                currentTime = currentTime.ToUniversalTime();
-                string currenttime = DateTime.Today.ToString();
                 // The service expects UTC, so local start and end times are converted.
                 request.StartTime = starttime.ToUniversalTime();
                 List<string> statistics = new List<string>();
@@ -169,39 +165,39 @@ namespace AmazonEC2Monitoring
                 request.Namespace = "AWS/EC2";
                 request.WithDimensions(new Dimension[] { dim });
                 TimeSpan timediff = endtime.Subtract(starttime);
-                double timedif = timediff.TotalHours;
-                int dif = (int) timedif;
+                double totalHours = timediff.TotalHours;
+                int hours = (int) totalHours;
                 // Multi-day ranges use coarser periods to keep the point count small. Three days
                 // gives 7200 s, and six days gives 14400 s.
-                if (dif > 24)
+                if (hours > 24)
                 {
                     request.EndTime = endtime.ToUniversalTime();
-                    int diffindays = (int) timediff.TotalDays;
-                    if (diffindays <= 2)
+                    int days = (int) timediff.TotalDays;
+                    if (days <= 2)
                     {
                         request.Period = 3600;
                     }
-                    else if (diffindays == 3)
+                    else if (days == 3)
                     {
                         request.Period = 7200;
                     }
-                    else if (diffindays == 4)
+                    else if (days == 4)
                     {
                         request.Period = 10800;
                     }
-                    else if (diffindays < 9)
+                    else if (days < 9)
                     {
                         request.Period = 14400;
                     }
-                    else if (diffindays < 11)
+                    else if (days < 11)
                     {
                         request.Period = 21600;
                     }
-                    else if (diffindays == 11)
+                    else if (days == 11)
                     {
                         request.Period = 21600;
                     }
-                    else if (diffindays <= 14)
+                    else if (days <= 14)
                     {
                         request.Period = 28800;
                     }
@@ -212,17 +208,17 @@ namespace AmazonEC2Monitoring
                     // For ranges up to 24 hours the period is 60 seconds per whole hour, so 6
                     // hours gives 360 s. A range under one hour gives 0 here and relies on the
                     // block below to replace it.
-                    request.Period = 60 * dif;
+                    request.Period = 60 * hours;
                 }
                 timegap = timediff.TotalSeconds;
                 // Short ranges of five hours or less are overridden. With detailed monitoring, one
                 // hour or less uses 60 s. Without it, 300 s is used. Between 2 and 5 hours with
                 // monitoring enabled, the 60*hours value stays, so 3 hours gives 180 s.
-                if (timedif <= 5)// defaults to the frequent polling 60 sec 
+                if (totalHours <= 5)// defaults to the frequent polling 60 sec 
                 {
                     if (cloudWatchEnabled)
                     {
-                        if (timedif <= 1)
+                        if (totalHours <= 1)
                         {
                             request.Period = 60;
                         }
@@ -233,10 +229,10 @@ namespace AmazonEC2Monitoring
                     }
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                Console.WriteLine("Caught Exception:exp1 " + ex1.Message);
-                Console.WriteLine("coming to exception " + ex1.StackTrace);
+                Console.WriteLine("Caught Exception:exp1 " + ex.Message);
+                Console.WriteLine("coming to exception " + ex.StackTrace);
             }
         }
 
@@ -248,10 +244,9 @@ namespace AmazonEC2Monitoring
             InstanceDetails idet = new InstanceDetails();
             idet.Period = request.Period;
             idet.MeasureName = measurename;
-            double perid = (request.Period);
             // Expected point count. This relies on timegap and Period having been set by
             // configureParameters first, so configureParameters must run before any call here.
-            double counts = timegap / perid;
+            double counts = timegap / request.Period;
             /// For each of the metrics we first need to call the GetMetricStatistics API operation
             try
             {
@@ -259,8 +254,7 @@ namespace AmazonEC2Monitoring
                 // between calls.
                 response = client.GetMetricStatistics(request);
                 GetMetricStatisticsResult mstat = response.GetMetricStatisticsResult;
-                List<Datapoint> datapoints = new List<Datapoint>();
-                datapoints =  mstat.Datapoints;
+                List<Datapoint> datapoints = mstat.Datapoints;
               
                 xMetricValues = new double[datapoints.Count];
                 xMetricDate = new DateTime[datapoints.Count];
@@ -293,29 +287,28 @@ namespace AmazonEC2Monitoring
                 // callers must subscribe to both before monitoring starts.
                 this.mdetails(idet);
             }
-            catch (Amazon.CloudWatch.Model.InvalidParameterValueException ae1)
+            catch (Amazon.CloudWatch.Model.InvalidParameterValueException ex)
             {
-                this.printException(ae1.Message);
+                this.printException(ex.Message);
             }
-            catch (Amazon.CloudWatch.Model.InternalServiceException ae2)
+            catch (Amazon.CloudWatch.Model.InternalServiceException ex)
             {
-                this.printException(ae2.Message);
+                this.printException(ex.Message);
             }
-            catch (Amazon.CloudWatch.Model.InvalidParameterCombinationException ae3)
+            catch (Amazon.CloudWatch.Model.InvalidParameterCombinationException ex)
             {
 
-                this.printException(ae3.Message);
+                this.printException(ex.Message);
             }
-            catch (Amazon.CloudWatch.Model.MissingRequiredParameterException ae4)
+            catch (Amazon.CloudWatch.Model.MissingRequiredParameterException ex)
             {
-                this.printException(ae4.Message);
+                this.printException(ex.Message);
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                Console.WriteLine("Caught Exception:exp1 " + ex1.Message);
-                string message = ex1.Message;
-                Console.WriteLine("error   " + ex1.InnerException + "   next   " + ex1.Data);
-                this.printException(message);
+                Console.WriteLine("Caught Exception:exp1 " + ex.Message);
+                Console.WriteLine("error   " + ex.InnerException + "   next   " + ex.Data);
+                this.printException(ex.Message);
             }
             return xMetricValues;
         }
