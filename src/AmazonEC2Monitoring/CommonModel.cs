@@ -221,7 +221,7 @@ namespace AmazonEC2Monitoring
         /// </summary>
         public void createConnection()
         {
-            List<RunningInstance> waitreturn = new List<RunningInstance>();
+            List<RunningInstance> instances = new List<RunningInstance>();
             //loop for checking all regions in amazon
             for (int i = 0; i < regions.Length; i++)
             {
@@ -277,22 +277,22 @@ namespace AmazonEC2Monitoring
                 }
                 ///
                 ///Web exception handler which is derived from IOexception
-                catch (System.Net.WebException ee)
+                catch (System.Net.WebException webException)
                 {
-                    Debug.WriteLine(" coming to web exception "+ee.Status+" and : "+ee.Response+" = "+ee.InnerException);
+                    Debug.WriteLine(" coming to web exception "+webException.Status+" and : "+webException.Response+" = "+webException.InnerException);
                     // Matches on the inner exception's text. Wording that differs from these
                     // phrases falls through to the general message.
-                    if (ee.InnerException != null && ee.InnerException.ToString().IndexOf("A connection attempt failed") != -1)
+                    if (webException.InnerException != null && webException.InnerException.ToString().IndexOf("A connection attempt failed") != -1)
                     {
                         printException("Please fill the proxy credentials using Proxy Settings Link");
                     }
-                    else if (ee.InnerException != null && ee.InnerException.ToString().IndexOf("unreachable network") != -1)
+                    else if (webException.InnerException != null && webException.InnerException.ToString().IndexOf("unreachable network") != -1)
                     {
                         printException("Please check your proxy host details");
                     }
                     else
                     {
-                        printException("  " + ee.Message);
+                        printException("  " + webException.Message);
                     }
                 }
                 //
@@ -308,16 +308,15 @@ namespace AmazonEC2Monitoring
                     foreach (Reservation r in ec2Response.DescribeInstancesResult.Reservation)
                     {
                         // Reservations with no running instances add nothing.
-                        var inlist = r.RunningInstance;
-                        foreach (RunningInstance x in inlist)
+                        foreach (RunningInstance x in r.RunningInstance)
                         {
-                            waitreturn.Add(x);
+                            instances.Add(x);
                         }
                     }
                 }
             }
             //back to the calling interface
-            response(waitreturn); //deligate sending
+            response(instances); //deligate sending
       
         }
     }
